@@ -2,11 +2,6 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 
-using Delegate_Void = Unit_Info.Delegate_Void;
-using Delegate_Int = Unit_Info.Delegate_Int;
-using StatInfo = DataInfo.StatInfo;
-using DefineScene = Loading.DefineScene;
-using ContolTowerInfo = ContolTower.ContolTowerInfo;
 
 public class UnitPlayer : UnitBase
 {
@@ -200,7 +195,7 @@ public class UnitPlayer : UnitBase
 		Magazine = 1;
 		CurrentMagazine = Magazine;
 
-		if(Type == EnumList.CHRTYPE.Player)
+		if(Type == EnumList.UNITTYPE.character)
 		{
 			Manager.Instance.Bullet_Init(_weaponBtnNum, CurrentBulletCount[_weaponBtnNum]);
 			Manager.Instance.Magazine_Update(0, 0);
@@ -220,7 +215,7 @@ public class UnitPlayer : UnitBase
 		HammerType	= (EnumList.HAMMERTYPE)_hammerNum;
 
 		//UiController.
-		if(Type == EnumList.CHRTYPE.Player)
+		if(Type == EnumList.UNITTYPE.character)
 		{
 			if(HammerType == EnumList.HAMMERTYPE.Bullet)
 				Manager.Instance.SetHammerGunLoad_Init(true);
@@ -319,7 +314,7 @@ public class UnitPlayer : UnitBase
 		if(GunDelay[_weaponBtnNum] > 0.5f)
 			Manager.Instance.ShowIconGunLoad(Tm, Size.y, CurrentBulletCount[_weaponBtnNum], BulletCount[_weaponBtnNum], GunDelay[_weaponBtnNum]);
 
-		if(Type == EnumList.CHRTYPE.Player)
+		if(Type == EnumList.UNITTYPE.character)
 			Manager.Instance.Bullet_Update(_weaponBtnNum, CurrentBulletCount[_weaponBtnNum]);
 
 		return true;
@@ -396,7 +391,7 @@ public class UnitPlayer : UnitBase
 			Sound.Instance.Play(Sound.SOUNDMENU.Door_Hit_Tree);
 			HammerAttack();
 
-			if(Type == EnumList.CHRTYPE.Player)
+			if(Type == EnumList.UNITTYPE.character)
 				Manager.Instance.OnCameraShake(EnumList.CAMERASHAKE.weak);
 		}
 		else
@@ -834,9 +829,8 @@ public class UnitPlayer : UnitBase
 
 	public void	DamageKill()
 	{
-		// One point over current HP makes sure the kill works, unless Def drops it below that, in
-		// which case the floor of 5 only helps while HP is under 5.
-		Damage(CurrentHp + 1, EnumList.DIR.None);
+		// One point over current HP, plus Def that Damage takes off again, makes sure the kill works.
+		Damage(CurrentHp + Def + 1, EnumList.DIR.None);
 	}
 
 	public virtual void	Damage(int _damage, EnumList.DIR _targetDir)
@@ -970,7 +964,7 @@ public class UnitPlayer : UnitBase
 		{
 			if(!Bullet_Update(_weaponBtnNum, ShotCount))
 			{
-				if(Type == EnumList.CHRTYPE.Player)
+				if(Type == EnumList.UNITTYPE.character)
 					Manager.Instance.OnBulletShake();
 				return;
 			}
@@ -1733,14 +1727,13 @@ public class UnitPlayer : UnitBase
 					if(i == j) continue;
 
 					float subjectDist = ZombieLNearList[j].GetDist(UnitPos.x);
-					if(standDist < subjectDist)
+					if(standDist < subjectDist || (standDist == subjectDist && j < i))
 						num++;
 				}
 
-				// Counting sort by rank: num is how many other left-side zombies are farther (more
-				// negative GetDist is nearer? no, larger is nearer), so index 0 ends up nearest.
-				// Two zombies at the same distance get the same rank, one overwrites the other,
-				// and a slot keeps its copied original entry.
+				// Counting sort by rank: num is how many other left-side zombies are nearer (a larger
+				// GetDist is nearer), so index 0 ends up nearest. Two zombies at the same distance
+				// keep their list order, so every rank is used once.
 				ZombieNearCheckList[num] = ZombieLNearList[i];
 			}
 
@@ -1766,12 +1759,12 @@ public class UnitPlayer : UnitBase
 					if(i == j) continue;
 
 					float subjectDist = ZombieRNearList[j].GetDist(UnitPos.x);
-					if(standDist > subjectDist)
+					if(standDist > subjectDist || (standDist == subjectDist && j < i))
 						num++;
 				}
 
 				// Right side ranks by how many others are closer, so index 0 is the nearest; ties
-				// collide on one slot the same way as the left list.
+				// keep their list order the same way as the left list.
 				ZombieNearCheckList[num] = ZombieRNearList[i];
 			}
 
@@ -1820,7 +1813,7 @@ public class UnitPlayer : UnitBase
 	//#71.131
 	public void run_NpcEnemy_PlayerPosCheck()
 	{
-		if(Type != EnumList.CHRTYPE.Player) return;
+		if(Type != EnumList.UNITTYPE.character) return;
 
 		NpcEnemyLNearList.Clear();
 		NpcEnemyRNearList.Clear();
@@ -1876,12 +1869,12 @@ public class UnitPlayer : UnitBase
 					if(i == j) continue;
 
 					float subjectDist = NpcEnemyLNearList[j].GetDist(UnitPos.x);
-					if(standDist < subjectDist)
+					if(standDist < subjectDist || (standDist == subjectDist && j < i))
 						num++;
 				}
 
 				// Same ranking as the zombie left list: an NPC's slot is the count of other left
-				// NPCs with a larger (nearer) GetDist, and equal distances share a slot.
+				// NPCs with a larger (nearer) GetDist, and equal distances keep their list order.
 				NpcEnemyNearCheckList[num] = NpcEnemyLNearList[i];
 			}
 
@@ -1907,7 +1900,7 @@ public class UnitPlayer : UnitBase
 					if(i == j) continue;
 
 					float subjectDist = NpcEnemyRNearList[j].GetDist(UnitPos.x);
-					if(standDist > subjectDist)
+					if(standDist > subjectDist || (standDist == subjectDist && j < i))
 						num++;
 				}
 
@@ -2043,7 +2036,7 @@ public class UnitPlayer : UnitBase
 
 	public void run_IngameCameraPosUpdate()
 	{
-		if(Type != EnumList.CHRTYPE.Player) return;
+		if(Type != EnumList.UNITTYPE.character) return;
 		if(MainState == EnumList.UNITACTION.run) return;
 
 		Manager.Instance.IngameCameraPosUpdate();
