@@ -72,6 +72,18 @@ public class Level
 		Wait(1);
 	}
 
+	// 누르고 있는 동안 매 프레임 이동, 떼면 멈춘다 (벽에 매달린 채로는 그대로)
+	public void Hold(EnumList.DIR _dir, int _frames)
+	{
+		for(int i=0; i<_frames; i++)
+		{
+			sc_Player.Move(_dir);
+			Wait(1);
+		}
+		if(!sc_Player.isClimb())
+			sc_Player.MoveStop();
+	}
+
 	public void Wait(int _frames)
 	{
 		for(int i=0; i<_frames; i++)

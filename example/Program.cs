@@ -45,15 +45,8 @@ public static class Program
 			{
 			case "left":
 			case "right":
-				// 누르고 있는 동안 매 프레임 이동, 떼면 멈춘다 (벽에 매달린 채로는 그대로)
 				lastDir = words[0] == "left" ? EnumList.DIR.Left : EnumList.DIR.Right;
-				for(int i=0; i<n; i++)
-				{
-					player.Move(lastDir);
-					level.Wait(1);
-				}
-				if(!player.isClimb())
-					player.MoveStop();
+				level.Hold(lastDir, n);
 				break;
 			case "jump":	player.OnJump(lastDir);	level.Wait(1);	break;
 			case "down":	player.OnDown();		level.Wait(1);	break;
