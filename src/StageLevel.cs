@@ -30,7 +30,7 @@ public class StageLevel : ScriptableObject
     {
         if (instance == null)
         {
-            instance = new StageLevel();
+            instance = CreateInstance<StageLevel>();
             Debug.Log("New StageLevel");
         }
     }

@@ -272,8 +272,12 @@ namespace UnityEngine
 
 	public class ScriptableObject : Object
 	{
-		public ScriptableObject() { }
-		public static T CreateInstance<T>() where T : ScriptableObject => Activator.CreateInstance<T>();
+		// As in the engine, one made with new has no native part and compares equal to null;
+		// CreateInstance and loaded assets have one.
+		[ThreadStatic] static bool creating;
+		public ScriptableObject() { destroyed = !creating; creating = false; }
+		public static T CreateInstance<T>() where T : ScriptableObject => (T)CreateInstance(typeof(T));
+		internal static ScriptableObject CreateInstance(Type t) { creating = true; return (ScriptableObject)Activator.CreateInstance(t, true); }
 	}
 
 	public class Collider : Component

@@ -48,7 +48,7 @@ namespace UnityEngine
 			Type t = root.ValueKind == JsonValueKind.Object && root.TryGetProperty("m_Script", out JsonElement s) && s.ValueKind == JsonValueKind.String
 				? FindType(s.GetString(), typeof(ScriptableObject)) : null;
 			if (t == null) { Debug.LogError("Resources: no ScriptableObject class named in " + file); return null; }
-			var o = (ScriptableObject)Activator.CreateInstance(t, true);
+			var o = ScriptableObject.CreateInstance(t);
 			Fill(o, root);
 			o.name = name;
 			return o;
