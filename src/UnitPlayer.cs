@@ -542,9 +542,20 @@ public class UnitPlayer : UnitBase
 					isHit = true;
 				}
 			}
-		}
 
-		//#71.131
+			//#71.131
+			count = NpcEnemyRNearList.Count;
+			for(int i=0; i<count; i++)
+			{
+				int power = Random.Range(HammerPower_Min, HammerPower_Max + 1);
+				if(Mathf.Abs(NpcEnemyRNearList[i].GetDist(UnitPos.x)) < HammerExtent)
+				{
+					HammerAttack(NpcEnemyRNearList[i], power);
+					HammerEtc(NpcEnemyRNearList[i], HammerType, power);
+					isHit = true;
+				}
+			}
+		}
 
 		return isHit;
 	}
@@ -1280,9 +1291,9 @@ public class UnitPlayer : UnitBase
 	//atkDist is set default or (4.5f) set
 	private void	MultiHit(bool _findEnemy, EnumList.DIR _dir, int _weaponBtnNum, int _gunNum)
 	{
-		// MultiHit passes the full zombie count on that side, so every zombie within gun range on
-		// that side is hit once.
-		int count = GetNearZombieCount(_dir);
+		// MultiHit passes the larger of the zombie and enemy NPC counts on that side, so every
+		// zombie and NPC within gun range on that side is hit once.
+		int count = Mathf.Max(GetNearZombieCount(_dir), GetNearNpcEnergyCount(_dir));
 		OneHit(_findEnemy, count, _dir, _weaponBtnNum, _gunNum);
 	}
 

@@ -159,6 +159,14 @@ public class PlayerJobTests
 		Assert.True(zombie[2].CurrentHp < 30);
 		level.Wait(10);
 		Assert.True(X(zombie[1]) > 2.2f);
+
+		// Only the enemy NPC stands on the nearer side: the multi-hit gun hits it too.
+		Place(zombie[2], 2.8f);
+		Place(player, 3.5f);
+		level.Wait(15);
+		int npcHp = level.sc_Npc.CurrentHp;
+		player.Attack(1, EnumList.DIR.None);
+		Assert.True(level.sc_Npc.CurrentHp < npcHp);
 	}
 
 	[Fact]
@@ -233,6 +241,13 @@ public class PlayerJobTests
 		Assert.Equal(EnumList.UNITACTION.death, zombie.MainState);
 		level.Wait(70);
 		Assert.False(zombie.gameObject.activeSelf);
+
+		// An enemy NPC within reach on the right is hit too.
+		Place(npc, X(player) + 0.5f);
+		int hp = npc.CurrentHp;
+		level.Wait(1);
+		player.OnHammer();
+		Assert.True(npc.CurrentHp < hp);
 	}
 
 	private static Level HammerOnce(int _hammer, int _zombieHp)
