@@ -273,7 +273,7 @@ public class UnitBase : MonoBehaviour
 		{
 			// Fall acceleration grows by 2 per second on top of the base speed. For example, after
 			// 0.5 s of falling the speed is 1.5 + 1.0 = 2.5 units per second. FallSpeedAdd is
-			// reset to 0 only when the unit enters fall or down.
+			// reset to 0 when the unit enters fall, down or damageMoveFall.
 			FallSpeedAdd += Time.deltaTime * 2f;
 			UnitPos.y -= (FallSpeed + FallSpeedAdd) * Time.deltaTime;
 		}
@@ -715,6 +715,9 @@ public class UnitBase : MonoBehaviour
 			case EnumList.UNITACTION.down:
 				FallSpeedAdd = 0f;
 				sc_UnitAnimation.Play(EnumList.ANIMATIONLIST.fall, 0, 0.1f);
+				break;
+			case EnumList.UNITACTION.damageMoveFall:
+				FallSpeedAdd = 0f;
 				break;
 			case EnumList.UNITACTION.death:
 
