@@ -4,11 +4,9 @@ using System.Collections.Generic;
 
 public class UnitPlayer : UnitBase
 {
-	//#71.046
 	[HideInInspector] public int	Def = 1;					//피방어율
 	protected int	AutoHeal		= 100;	//자동시전 시 값
 
-	//#71.25
 	public ChrInfo	ChrBaseInfo;
 
 	//Ul
@@ -20,7 +18,6 @@ public class UnitPlayer : UnitBase
 
 	protected float	ClimbUpHeight = 0.5f;
 
-	//#71.062
 	protected int[]	Power_Min	= new int[]{0, 1};	//공격 최소 데미지
 	protected int[]	Power_Max	= new int[]{0, 1};	//공격 최대 데미지
 	protected int[]	GunNum	= new int[]{0, 1};
@@ -36,7 +33,6 @@ public class UnitPlayer : UnitBase
 	protected float	GunLoad			= 1f;	//소총 사격 딜레이
 	protected int	ShotCount		= 1;	//한번 사격시 탄 수
 
-	//#71.064
 	protected EnumList.HAMMERTYPE	HammerType;// 해머별 효과
 	protected int	HammerPower_Min		= 1;		//공격 최소 데미지
 	protected int	HammerPower_Max		= 1;		//공격 최대 데미지
@@ -48,11 +44,9 @@ public class UnitPlayer : UnitBase
 
 	protected int	HammerBulletAmount	= 0;	//탄알 획득 값.
 
-	//#71.064
 	protected EnumList.ARMORTYPE	ArmorType;
 	protected float	AutoGunReloadValue;			//자동 장전 퍼센트
 
-	//#71.065
 	private EnumList.ITEMTYPE	ItemType = EnumList.ITEMTYPE.None;
 	protected float	ItemPower_Min	= 1f;		//최소 데미지
 	protected float	ItemPower_Max	= 1f;		//최대 데미지
@@ -65,13 +59,11 @@ public class UnitPlayer : UnitBase
 	protected List<UnitZombie>	ZombieRNearList		= new List<UnitZombie>();
 	protected List<UnitZombie>	ZombieNearCheckList	= new List<UnitZombie>();
 
-	//#71.131
 	protected List<UnitNpc>	NpcEnemyLNearList		= new List<UnitNpc>();
 	protected List<UnitNpc>	NpcEnemyRNearList		= new List<UnitNpc>();
 	protected List<UnitNpc>	NpcEnemyNearCheckList	= new List<UnitNpc>();
 	protected EnumList.NPCTYPE	TargetTag = EnumList.NPCTYPE.Enemy;
 
-	//#71.106
 	protected bool	bSpeech;
 	protected float	SpeechTime;
 	public Info_ShowInfo	ShowInfo_Run;
@@ -131,7 +123,6 @@ public class UnitPlayer : UnitBase
 		run_Zombie_PlayerPosCheck();
 		run_NpcEnemy_PlayerPosCheck();
 
-		//#71.097
 		run_Jump();
 		run_Fall();
 		run_RayCheckTime();
@@ -415,7 +406,6 @@ public class UnitPlayer : UnitBase
 		float	dist = 1000f;
 		int		num = -1;
 
-		//#71.050
 		int count = ZombieLNearList.Count;
 		for(int i=0; i<count; i++)
 		{
@@ -429,7 +419,6 @@ public class UnitPlayer : UnitBase
 			}
 		}
 
-		//#71.050
 		count = ZombieRNearList.Count;
 		for(int i=0; i<count; i++)
 		{
@@ -444,7 +433,6 @@ public class UnitPlayer : UnitBase
 		//Finish Attack
 		if(dist < 1f)
 		{
-			//#71.046
 			switch(finishDir)
 			{
 			case EnumList.DIR.Right:
@@ -457,7 +445,6 @@ public class UnitPlayer : UnitBase
 				break;
 			}
 
-			//#71.043
 			MainStateChange(EnumList.UNITACTION.stop, EnumList.ANIMATIONLIST.baseAni);
 			co_MainChange = IE_MainStateChange(EnumList.UNITACTION.idle, 1.5f);
 			MJ_StartCoroutine(co_MainChange);
@@ -480,7 +467,6 @@ public class UnitPlayer : UnitBase
 		int[]	checkList = new int[]{2, 4};
 		bool[]	check = new bool[2];
 
-		//#71.027
 		for(int i=0; i<2; i++)
 		{
 			for(int j=0; j<checkList.Length; j++)
@@ -499,7 +485,6 @@ public class UnitPlayer : UnitBase
 
 		if(check[0])
 		{
-			//#71.050
 			int count = ZombieLNearList.Count;
 			for(int i=0; i<count; i++)
 			{
@@ -514,7 +499,6 @@ public class UnitPlayer : UnitBase
 				}
 			}
 
-			//#71.131
 			count = NpcEnemyLNearList.Count;
 			for(int i=0; i<count; i++)
 			{
@@ -528,7 +512,6 @@ public class UnitPlayer : UnitBase
 			}
 		}
 
-		//#71.050
 		if(check[1])
 		{
 			int count = ZombieRNearList.Count;
@@ -543,7 +526,6 @@ public class UnitPlayer : UnitBase
 				}
 			}
 
-			//#71.131
 			count = NpcEnemyRNearList.Count;
 			for(int i=0; i<count; i++)
 			{
@@ -602,7 +584,6 @@ public class UnitPlayer : UnitBase
 				// armor reload.
 				EventGunReloadValue = HammerEtcPower == 0 ? 0.1f : HammerEtcPower * 0.01f;
 
-				//#72.058
 				Manager.Instance.ShowIconBullet(Tm_StunPos.position, 0, Event_GunReload_0);
 				Manager.Instance.ShowIconBullet(Tm_StunPos.position, 1, Event_GunReload_1);
 			}
@@ -685,7 +666,6 @@ public class UnitPlayer : UnitBase
 			{
 				EnumList.LIFEOBJTYPE type = lifeObj.Type;
 
-				//#71.104
 				switch(type)
 				{
 				case EnumList.LIFEOBJTYPE.Key:
@@ -739,7 +719,6 @@ public class UnitPlayer : UnitBase
 			_zombie.Damage(UnitPos.x, _power, HammerStun);
 			_zombie.SetDIr(Tm.position.x > _zombie.Tm.position.x ? EnumList.DIR.Right : EnumList.DIR.Left);
 
-			//#72.132
 			if(_zombie.FinishMode_Check())
 			{
 				_zombie.OnDamageMove(UnitPos.x, 3f, _zombie.OnFinishModeStart);
@@ -789,7 +768,6 @@ public class UnitPlayer : UnitBase
 	{
 		float delay = 0.5f;
 
-		//#71.042
 		co_HammerObjHit = IE_HammerObjHit(_lifeObj, _power, delay);
 		MJ_StartCoroutine(co_HammerObjHit);
 	}
@@ -811,7 +789,6 @@ public class UnitPlayer : UnitBase
 		}
 	}
 
-	//#72.127
 	private void	NearZomibePush()
 	{
 		int count = ZombieLNearList.Count;
@@ -853,7 +830,6 @@ public class UnitPlayer : UnitBase
 		// Defense is subtracted, then damage is floored at 5, so even huge Def still costs 5 HP
 		// per hit.
 		int temp = _damage - Def;
-		//#72.034
 		if(temp < 5)
 			temp = 5;
 		CurrentHp -= temp;
@@ -890,7 +866,6 @@ public class UnitPlayer : UnitBase
 		base.Death();
 	}
 
-	//#71.129
 	protected void	ShowDamageFx(EnumList.DIR _dir)
 	{
 		int i = (_dir == EnumList.DIR.Right) ? 0 : 1;
@@ -985,7 +960,6 @@ public class UnitPlayer : UnitBase
 			EnumList.DIR attackDir = _dir;
 			bool	findEnemy = false;
 
-			//#71.073
 			if(_dir == EnumList.DIR.None)
 			{
 				findEnemy = GetAttackDir(out attackDir);
@@ -1021,7 +995,6 @@ public class UnitPlayer : UnitBase
 				}
 			}
 
-			//#71.053
 			Sound.Instance.Play((Sound.SOUNDMENU)(20 + GunNum[_weaponBtnNum]));
 			switch(GunNum[_weaponBtnNum])
 			{
@@ -1162,7 +1135,6 @@ public class UnitPlayer : UnitBase
 		return temp;
 	}
 
-	//#71.131
 	private void	TwoHit(bool _findEnemy, EnumList.DIR _dir, int _weaponBtnNum, int _gunNum)
 	{
 		for(int i=0; i<2; i++)
@@ -1179,10 +1151,8 @@ public class UnitPlayer : UnitBase
 
 	public void OneHit(bool _findEnemy, int _attackCount, EnumList.DIR _dir, int _weaponBtnNum, int _gunNum)
 	{
-		//#71.056
 		int	ray		= Info.GetRaydirInt(_dir);
 		
-		//#71.131 - enemy set
 		Vector3	temp = Tm.position;
 		temp.y = tm_AimPoint.position.y;
 
@@ -1192,7 +1162,6 @@ public class UnitPlayer : UnitBase
 		//1. attack enemy
 		if(_findEnemy)
 		{
-			//#71.050
 			//enemy count
 			int count = _dir == EnumList.DIR.Left ? ZombieLNearList.Count : ZombieRNearList.Count;
 			// Caps hits to the requested count, e.g. 5 zombies on the left with _attackCount 1
@@ -1208,10 +1177,8 @@ public class UnitPlayer : UnitBase
 
 				if(uZombie != null)
 				{
-					//#71.051
 					uZombie.SetDIr(ray == 1 ? EnumList.DIR.Left : EnumList.DIR.Right);
 
-					//#72.132
 					uZombie.Damage(UnitPos.x, power, GunStun[_weaponBtnNum]);
 					switch(_gunNum)
 					{
@@ -1234,7 +1201,6 @@ public class UnitPlayer : UnitBase
 				}
 			}
 
-			//#71.131
 			count = _dir == EnumList.DIR.Left ? NpcEnemyLNearList.Count : NpcEnemyRNearList.Count;
 			if(_attackCount < count)
 				count = _attackCount;	//짤립
@@ -1248,7 +1214,6 @@ public class UnitPlayer : UnitBase
 
 				if(npc != null)
 				{
-					//#71.133
 					npc.SetDIr(ray == 1 ? EnumList.DIR.Left : EnumList.DIR.Right);
 					npc.Damage(power, npc.Dir);
 					switch(_gunNum)
@@ -1287,7 +1252,6 @@ public class UnitPlayer : UnitBase
 		}
 	}
 
-	//#71.062
 	//atkDist is set default or (4.5f) set
 	private void	MultiHit(bool _findEnemy, EnumList.DIR _dir, int _weaponBtnNum, int _gunNum)
 	{
@@ -1316,7 +1280,6 @@ public class UnitPlayer : UnitBase
 			{
 				Vector3 tempPos = GetFrontRayPos(_dir, i);
 
-				//#71.067
 				if(ceilingY <= tempPos.y)
 					continue;
 
@@ -1334,7 +1297,6 @@ public class UnitPlayer : UnitBase
 						// are ignored.
 						if(isClimbList[0]) continue;
 
-						//#72.080
 						if(MainState == EnumList.UNITACTION.fall)
 							return EnumList.UNITACTION.stop;
 
@@ -1345,7 +1307,7 @@ public class UnitPlayer : UnitBase
 							if(!RayHit.transform.CompareTag("BG_COLL_PUSH"))
 								return EnumList.UNITACTION.stop;
 
-							if(i == 1)	//#102.055
+							if(i == 1)
 							{
 								if(MainState == EnumList.UNITACTION.idle || MainState == EnumList.UNITACTION.run)
 								{
@@ -1411,8 +1373,6 @@ public class UnitPlayer : UnitBase
 		return sc_PushObj.MoveCheck(Dir);
 	}
 
-	//#72.033
-	//#71.099
 	public void	OnJump(EnumList.DIR _dir)
 	{
 		float ceilingPos = GetCeilingPos();
@@ -1512,7 +1472,6 @@ public class UnitPlayer : UnitBase
 
 			if(Physics.Raycast(tempPos, new Vector3(x, 0f, 0f), out RayHit, extent, Info.CollType_Bg))
 			{
-				//#71.038
 				if(isStop)
 				{
 					_y = ceilingPos;
@@ -1557,7 +1516,6 @@ public class UnitPlayer : UnitBase
 		return EnumList.UNITACTION.climb_up;
 	}
 
-	//#71.121 - value
 	private EnumList.UNITACTION	SetClimbState(bool[] _check, int _checkCount, float _collX)
 	{
 		EnumList.UNITACTION result = EnumList.UNITACTION.none;
@@ -1605,7 +1563,7 @@ public class UnitPlayer : UnitBase
 					// When hanging, the body is moved so the topmost ray lines up with the first
 					// ray that hit.
 					UnitPos.y = Tm.position.y - (FrontRayList[4] - FrontRayList[i]);
-					break; //?71.043
+					break;
 				}
 			}
 			PosX_Attach(_collX);
@@ -1620,7 +1578,6 @@ public class UnitPlayer : UnitBase
 	{
 		if(MainState != EnumList.UNITACTION.climb_up) return;
 
-		//#56.022
 		ClimbTime += Time.deltaTime * 2f;
 
 		UnitPos.y = Mathf.Lerp(ClimbUp_StartY, ClimbUp_EndY, ClimbTime);
@@ -1637,7 +1594,6 @@ public class UnitPlayer : UnitBase
 		JumpHeight = 0f;
 		UnitPos.y = Tm.position.y;
 		ClimbUp_StartY = UnitPos.y;
-		//#71.038
 
 		ClimbUp_EndY = _y == -1 ? UnitPos.y + ClimbUpHeight : _y - FrontRayList[2];
 		MainStateChange(EnumList.UNITACTION.climb_up, EnumList.ANIMATIONLIST.baseAni);
@@ -1667,14 +1623,12 @@ public class UnitPlayer : UnitBase
 		return EnumList.UNITACTION.run;
 	}
 
-	//#71.025
 	public void OnDown()
 	{
 		MainStateChange(EnumList.UNITACTION.down, EnumList.ANIMATIONLIST.baseAni);
 		PosX_Attach(Tm.position.x + (Dir == EnumList.DIR.Right ? -0.1f : 0.1f));
 	}
 
-	//50.076
 	public void run_Zombie_PlayerPosCheck()
 	{
 		// Both side lists are rebuilt from scratch every frame, so any index taken from them is
@@ -1682,7 +1636,6 @@ public class UnitPlayer : UnitBase
 		ZombieLNearList.Clear();
 		ZombieRNearList.Clear();
 
-		//#71.050
 		for(int i=0; i<Manager.Instance.GetZombieCount(); i++)
 		{
 			if(Manager.Instance.ZombieList[i].gameObject.activeSelf)
@@ -1699,7 +1652,6 @@ public class UnitPlayer : UnitBase
 		ZombieNearSort();
 	}
 
-	//#71.050
 	private void	SetZombieNearList(int _zombieNum, float _dist)
 	{
 		// A negative GetDist puts the zombie on the left list and zero or positive on the right,
@@ -1714,7 +1666,6 @@ public class UnitPlayer : UnitBase
 		}
 	}
 
-	//#71.044
 	private void	ZombieNearSort()
 	{
 		if(ZombieLNearList.Count > 0)
@@ -1751,7 +1702,6 @@ public class UnitPlayer : UnitBase
 				ZombieLNearList[i] = ZombieNearCheckList[i];
 		}
 
-		//#71.048
 		if(ZombieRNearList.Count > 0)
 		{
 			//subject sorting
@@ -1820,7 +1770,6 @@ public class UnitPlayer : UnitBase
 		return null;
 	}
 
-	//#71.131
 	public void run_NpcEnemy_PlayerPosCheck()
 	{
 		if(Type != EnumList.UNITTYPE.character) return;
@@ -1828,7 +1777,6 @@ public class UnitPlayer : UnitBase
 		NpcEnemyLNearList.Clear();
 		NpcEnemyRNearList.Clear();
 
-		//#71.050
 		for(int i=0; i<Manager.Instance.GetNpcCount(EnumList.NPCTYPE.Enemy); i++)
 		{
 			if(Manager.Instance.GetNpc(EnumList.NPCTYPE.Enemy, i).gameObject.activeSelf)
@@ -1842,11 +1790,9 @@ public class UnitPlayer : UnitBase
 			}
 		}
 
-		//#71.135
 		NpcEnemyNearSort();
 	}
 
-	//#71.050
 	private void	SetNpcEnemyNearList(int _npcNum, float _dist)
 	{
 		if(_dist < 0f)
@@ -1859,7 +1805,6 @@ public class UnitPlayer : UnitBase
 		}
 	}
 
-	//#71.044
 	private void	NpcEnemyNearSort()
 	{
 		if(NpcEnemyLNearList.Count > 0)
@@ -1892,7 +1837,6 @@ public class UnitPlayer : UnitBase
 				NpcEnemyLNearList[i] = NpcEnemyNearCheckList[i];
 		}
 
-		//#71.048
 		if(NpcEnemyRNearList.Count > 0)
 		{
 			//subject sorting
@@ -1986,13 +1930,11 @@ public class UnitPlayer : UnitBase
 
 			EventGunReloadValue = AutoGunReloadValue;
 
-			//#72.123
 			Manager.Instance.ShowIconBullet(Tm_StunPos.position, 0, Event_GunReload_0);
 			Manager.Instance.ShowIconBullet(Tm_StunPos.position, 1, Event_GunReload_1);
 		}
 	}
 
-	//#71.128
 	private void	Event_GunReload_0()
 	{
 		// Refill is a share of the magazine size, at least 1 bullet; e.g. 30 bullets at 0.1 gives
@@ -2052,7 +1994,7 @@ public class UnitPlayer : UnitBase
 		Manager.Instance.IngameCameraPosUpdate();
 	}
 
-	public void	OnSpeech()	//#71.083
+	public void	OnSpeech()
 	{
 		SpeechTime = 0f;
 		bSpeech = true;
@@ -2065,7 +2007,7 @@ public class UnitPlayer : UnitBase
 		return bSpeech;
 	}
 
-	private void	run_Speech()	//#71.106
+	private void	run_Speech()
 	{
 		if(!bSpeech) return;
 
