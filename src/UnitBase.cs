@@ -114,7 +114,7 @@ public class UnitBase : MonoBehaviour
 	{
 		Init ();
 	}
-	protected	bool		dh;
+	protected	bool		bAttack;
 
 
 	/// <summary>
@@ -174,7 +174,7 @@ public class UnitBase : MonoBehaviour
 		CurrentHp = Hp;
 		bDamageMove = false;
 		bInit = true;
-		dh = false;
+		bAttack = false;
 		OnStopCoroutine (co_MainChange);
 		OnStopCoroutine (co_Attack);
 		OnStopCoroutine (co_Death);
@@ -883,14 +883,14 @@ public class UnitBase : MonoBehaviour
 
 	public	bool isAttack()
 	{
-		return dh;
+		return bAttack;
 	}
 
 
 	public void SetAttackState(bool _state, float _layerWeight)
 	{
 		// 공격을 때릴수 있는 타이밍
-		dh = _state;
+		bAttack = _state;
 		SetLayerWeight (_layerWeight);
 	}
 	protected IEnumerator IE_AttackState(bool _state, float _layerWeight, float _delay)
@@ -1007,7 +1007,7 @@ public class UnitBase : MonoBehaviour
 
 	public void OnDamageMove(float _targetPosX, float _speed)
 	{
-		dh = false;
+		bAttack = false;
 		bDamageMove = true;
 		DamageMoveTime = 0;
 		DamageMoveSpeed = _speed;

@@ -69,7 +69,7 @@ public class UnitPlayer : UnitBase
 	public Info_ShowInfo	ShowInfo_Run;
 
 	//Coroutine
-	protected bool	di;
+	protected bool	bHammer;
 	private IEnumerator	co_Hammer;
 	private IEnumerator	co_HammerObjHit;
 	protected bool	bItem;
@@ -155,7 +155,7 @@ public class UnitPlayer : UnitBase
 		OnStopCoroutine(co_HammerObjHit);
 		OnStopCoroutine(co_Item);
 
-		di = false;
+		bHammer = false;
 		bItem = false;
 		bSpeech = false;
 	}
@@ -354,15 +354,15 @@ public class UnitPlayer : UnitBase
 
 	public void	OnHammer()
 	{
-		// di is the hammer cooldown flag, cleared by IE_HammerState after the equipped hammer's
+		// bHammer is the hammer cooldown flag, cleared by IE_HammerState after the equipped hammer's
 		// delay.
-		if(di) return;
+		if(bHammer) return;
 		if(MainState != EnumList.UNITACTION.none &&
 			MainState != EnumList.UNITACTION.idle &&
 			MainState != EnumList.UNITACTION.run &&
 			MainState != EnumList.UNITACTION.walk) return;
 
-		di = true;
+		bHammer = true;
 
 		OnStopCoroutine(co_Hammer);
 
@@ -669,7 +669,7 @@ public class UnitPlayer : UnitBase
 				switch(type)
 				{
 				case EnumList.LIFEOBJTYPE.Key:
-					dh = false;
+					bAttack = false;
 					if(lifeObj.ItemKeyCheck())
 					{
 						lifeObj.Open();
@@ -760,7 +760,7 @@ public class UnitPlayer : UnitBase
 	{
 		yield return new WaitForSeconds(_delay);
 		if(gameObject.activeSelf)
-			di = _state;
+			bHammer = _state;
 	}
 
 	//prefab 07, 08
@@ -1109,7 +1109,7 @@ public class UnitPlayer : UnitBase
 		EnumList.UNITACTION result = Front_Check(_dir);
 		if(result == EnumList.UNITACTION.run)
 		{
-			if(!di)
+			if(!bHammer)
 			{
 				if(SelectGunBtnNum == 0)
 					Manager.Instance.SetWeaponEquip(EnumList.EQUIPWEAPON.Gun_0);
@@ -1412,7 +1412,7 @@ public class UnitPlayer : UnitBase
 			if(MainState == EnumList.UNITACTION.jump || MainState == EnumList.UNITACTION.fall)
 				return;
 
-			if(dh)
+			if(bAttack)
 				SetLayerWeight(0f);
 			
 			MainStateChange(EnumList.UNITACTION.jump, EnumList.ANIMATIONLIST.baseAni);
