@@ -446,12 +446,12 @@ public class Info : MonoBehaviour
     /// Inclusive overlap test, so touching edges count as a hit. Each box needs start &lt;= end on
     /// both axes.
     /// </summary>
-    public static bool GetBoxColl(Vector2 _box1StartPoint, Vector2 _box1EndPoint, Vector2 _box2StartPoint, Vector2 _box12EndPoint)
+    public static bool GetBoxColl(Vector2 _box1StartPoint, Vector2 _box1EndPoint, Vector2 _box2StartPoint, Vector2 _box2EndPoint)
     {
-        if (_box1StartPoint.x > _box12EndPoint.x || _box1EndPoint.x < _box2StartPoint.x)
+        if (_box1StartPoint.x > _box2EndPoint.x || _box1EndPoint.x < _box2StartPoint.x)
             return false;
 
-        if (_box1StartPoint.y > _box12EndPoint.y || _box1EndPoint.y < _box2StartPoint.y)
+        if (_box1StartPoint.y > _box2EndPoint.y || _box1EndPoint.y < _box2StartPoint.y)
             return false;
 
         return true;

@@ -256,7 +256,7 @@ public class UnitBase : MonoBehaviour
 		BlockNum = Manager.Instance.GetBlockNum (FloorNum, Tm.position.x);
 
 	}
-	public void SetDIr(EnumList.DIR _dir)
+	public void SetDir(EnumList.DIR _dir)
 	{
 		Tm.rotation = Info.GetRotationDir (_dir);
 		Dir = _dir;
@@ -1065,7 +1065,7 @@ public class UnitBase : MonoBehaviour
 
 
 
-	private float 		DamageMove_DIstMinus = 0.5f;
+	private float 		DamageMove_DistMinus = 0.5f;
 
 	public void run_DamageMove()
 	{

@@ -450,7 +450,7 @@ public class UnitPlayer : UnitBase
 			MJ_StartCoroutine(co_MainChange);
 
 			sc_UnitAnimation.Play(EnumList.ANIMATIONLIST.hammer02, 0, 0f);
-			SetDIr(finishDir);
+			SetDir(finishDir);
 			Tm.localRotation	= Info.GetRotationDir(Dir);
 			return true;
 		}
@@ -627,7 +627,7 @@ public class UnitPlayer : UnitBase
 				{
 				case EnumList.LIFEOBJTYPE.Door:
 				case EnumList.LIFEOBJTYPE.HammerFront:
-					SetDIr(dir);
+					SetDir(dir);
 					sc_UnitAnimation.Play(EnumList.ANIMATIONLIST.hammer01, 0, 0f);
 					break;
 				case EnumList.LIFEOBJTYPE.HammerUp:
@@ -717,7 +717,7 @@ public class UnitPlayer : UnitBase
 		if(_zombie != null)
 		{
 			_zombie.Damage(UnitPos.x, _power, HammerStun);
-			_zombie.SetDIr(Tm.position.x > _zombie.Tm.position.x ? EnumList.DIR.Right : EnumList.DIR.Left);
+			_zombie.SetDir(Tm.position.x > _zombie.Tm.position.x ? EnumList.DIR.Right : EnumList.DIR.Left);
 
 			if(_zombie.FinishMode_Check())
 			{
@@ -785,11 +785,11 @@ public class UnitPlayer : UnitBase
 			// Opening a door knocks back zombies within 1.5 units on both sides with one shared
 			// power roll.
 			if(_lifeObj.isOpen())
-				NearZomibePush();
+				NearZombiePush();
 		}
 	}
 
-	private void	NearZomibePush()
+	private void	NearZombiePush()
 	{
 		int count = ZombieLNearList.Count;
 		int power = Random.Range(HammerPower_Min, HammerPower_Max + 1);
@@ -1105,7 +1105,7 @@ public class UnitPlayer : UnitBase
 
 		float temp = MoveSpeed_Run;
 
-		SetDIr(_dir);
+		SetDir(_dir);
 		EnumList.UNITACTION result = Front_Check(_dir);
 		if(result == EnumList.UNITACTION.run)
 		{
@@ -1177,7 +1177,7 @@ public class UnitPlayer : UnitBase
 
 				if(uZombie != null)
 				{
-					uZombie.SetDIr(ray == 1 ? EnumList.DIR.Left : EnumList.DIR.Right);
+					uZombie.SetDir(ray == 1 ? EnumList.DIR.Left : EnumList.DIR.Right);
 
 					uZombie.Damage(UnitPos.x, power, GunStun[_weaponBtnNum]);
 					switch(_gunNum)
@@ -1204,17 +1204,17 @@ public class UnitPlayer : UnitBase
 			count = _dir == EnumList.DIR.Left ? NpcEnemyLNearList.Count : NpcEnemyRNearList.Count;
 			if(_attackCount < count)
 				count = _attackCount;	//짤립
-			// This loop runs _attackCount times, not the clamped count; GetNearNpcEnergy returns
+			// This loop runs _attackCount times, not the clamped count; GetNearNpcEnemy returns
 			// null past the list end, so extra passes do nothing.
 			for(int i=0; i<_attackCount; i++)
 			{
 				int power = Random.Range(Power_Min[_weaponBtnNum], Power_Max[_weaponBtnNum] + 1);
 
-				UnitNpc npc = GetNearNpcEnergy(_dir, dist, i);
+				UnitNpc npc = GetNearNpcEnemy(_dir, dist, i);
 
 				if(npc != null)
 				{
-					npc.SetDIr(ray == 1 ? EnumList.DIR.Left : EnumList.DIR.Right);
+					npc.SetDir(ray == 1 ? EnumList.DIR.Left : EnumList.DIR.Right);
 					npc.Damage(power, npc.Dir);
 					switch(_gunNum)
 					{
@@ -1257,7 +1257,7 @@ public class UnitPlayer : UnitBase
 	{
 		// MultiHit passes the larger of the zombie and enemy NPC counts on that side, so every
 		// zombie and NPC within gun range on that side is hit once.
-		int count = Mathf.Max(GetNearZombieCount(_dir), GetNearNpcEnergyCount(_dir));
+		int count = Mathf.Max(GetNearZombieCount(_dir), GetNearNpcEnemyCount(_dir));
 		OneHit(_findEnemy, count, _dir, _weaponBtnNum, _gunNum);
 	}
 
@@ -1391,7 +1391,7 @@ public class UnitPlayer : UnitBase
 					UnitPos.x += Info.GetRaydirInt(_dir) * 0.1f;
 					PositionUpdate();
 
-					SetDIr(_dir);
+					SetDir(_dir);
 					MainStateChange(EnumList.UNITACTION.jump, EnumList.ANIMATIONLIST.baseAni);
 					JumpTime = 0f;
 				}
@@ -1866,7 +1866,7 @@ public class UnitPlayer : UnitBase
 		}
 	}
 
-	public UnitNpc	GetNearNpcEnergy(EnumList.DIR _dir, float _dist, int _num)
+	public UnitNpc	GetNearNpcEnemy(EnumList.DIR _dir, float _dist, int _num)
 	{
 		if(_dir == EnumList.DIR.Left)
 		{
@@ -1898,7 +1898,7 @@ public class UnitPlayer : UnitBase
 		return null;
 	}
 
-	public int	GetNearNpcEnergyCount(EnumList.DIR _dir)
+	public int	GetNearNpcEnemyCount(EnumList.DIR _dir)
 	{
 		if(_dir == EnumList.DIR.Left)
 			return NpcEnemyLNearList.Count;

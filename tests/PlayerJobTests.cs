@@ -221,7 +221,7 @@ public class PlayerJobTests
 		UnitZombie zombie = level.sc_Zombies[1];
 		UnitNpc npc = level.sc_Npc;
 		Place(npc, 1.5f);
-		npc.SetDIr(R);
+		npc.SetDir(R);
 		Place(player, 1.6f);
 		zombie.CurrentHp = 14;
 		level.Wait(1);
