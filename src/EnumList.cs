@@ -7,7 +7,7 @@ public class EnumList
 
 	public enum NPCTYPE { Enemy, Human, All }
 
-	// UnitBase.FnUsd_Dir 가 정수값으로 인덱스한다
+	// UnitBase.DirSignX 가 정수값으로 인덱스한다
 	public enum DIR { None, Left, Right, Up, Down }
 
 	public enum UNITACTION

@@ -140,7 +140,7 @@ public class UnitBase : MonoBehaviour
 	/// Indexed by the DIR enum's integer value: value 1 moves toward negative x, value 2 toward
 	/// positive x, and 0, 3 or 4 give no horizontal movement.
 	/// </summary>
-	private int[] FnUsd_Dir = new int[5] {0, -1, 1, 0, 0};
+	private int[] DirSignX = new int[5] {0, -1, 1, 0, 0};
 
 	public bool GetRayActive()
 	{
@@ -507,7 +507,7 @@ public class UnitBase : MonoBehaviour
 	}
 	protected void Move(EnumList.DIR _dir, float _speed)
 	{
-		float AddPosX = _speed * FnUsd_Dir[(int)_dir] * Time.deltaTime;
+		float AddPosX = _speed * DirSignX[(int)_dir] * Time.deltaTime;
 		UnitPos.x += AddPosX;
 	}
 
@@ -537,7 +537,7 @@ public class UnitBase : MonoBehaviour
 		for (int i = 2 ; i >= 0 ; --i)
 		{
 			Vector3 RayPos = GetFrontRayPos (_dir, i);
-			if (Physics.Raycast(RayPos, new Vector3(FnUsd_Dir[(int)_dir], 0, 0), out RayHit, Size.x, Info.CollType_Bg))
+			if (Physics.Raycast(RayPos, new Vector3(DirSignX[(int)_dir], 0, 0), out RayHit, Size.x, Info.CollType_Bg))
 			{
 				Debug.DrawLine (RayPos, RayHit.point);
 				float AddPos = Info.GetRaydirInt (_dir, true) * (Size.x * 0.4f);
@@ -576,7 +576,7 @@ public class UnitBase : MonoBehaviour
 	protected float GetFrontX()
 	{
 		Vector3 RayPos = Tm.position ;
-		if (Physics.Raycast(RayPos, new Vector3(FnUsd_Dir[(int)Dir], 0, 0), out RayHit, 10f, Info.CollType_Bg))
+		if (Physics.Raycast(RayPos, new Vector3(DirSignX[(int)Dir], 0, 0), out RayHit, 10f, Info.CollType_Bg))
 		{
 			return RayHit.point.x;
 		}
@@ -1033,7 +1033,7 @@ public class UnitBase : MonoBehaviour
 
 
 	/// <summary>
-	/// Find the name of the min max. 0 is left, 1 is right
+	/// Finds the min and max x of a knock-back. 0 is left, 1 is right
 	/// </summary>
 	public Vector2	GetDamageStopPosX(EnumList.DIR _dir)
 	{
@@ -1041,9 +1041,9 @@ public class UnitBase : MonoBehaviour
 		// requested side is ever replaced, and it is set half a width in from the wall.
 		Vector2 PosX = new Vector2 (-100, 100);
 
-		int Dir = Info.GetRaydirInt (_dir, false);
+		int DirInt = Info.GetRaydirInt (_dir, false);
 		Vector3		RayPos = Tm.position + new Vector3(0, 0.1f, 0);
-		if (Physics.Raycast(RayPos, new Vector3(Dir, 0, 0), out RayHit, 10f, Info.CollType_Bg))
+		if (Physics.Raycast(RayPos, new Vector3(DirInt, 0, 0), out RayHit, 10f, Info.CollType_Bg))
 		{
 			// 충돌한 부분 포인트 점의 중심지점은 0.5f 를 좌우로 뺀값으로 설정
 			if (_dir == EnumList.DIR.Left)
