@@ -618,7 +618,6 @@ public class UnitPlayer : UnitBase
 		if(Physics.Raycast(barrelPos, new Vector3(0, 0, 1), out RayHit, 10f, Info.CollType_Bg))
 		{
 			LifeObj	lifeObj = RayHit.transform.GetComponent<LifeObj>();
-			bool	isOn = true;
 			if(lifeObj != null)
 			{
 				EnumList.DIR dir = lifeObj.GetPosX() > Manager.Instance.GetPlayerPosX() ? EnumList.DIR.Right : EnumList.DIR.Left;
@@ -644,9 +643,7 @@ public class UnitPlayer : UnitBase
 				co_MainChange = IE_MainStateChange(EnumList.UNITACTION.idle, 1f);
 				MJ_StartCoroutine(co_MainChange);
 
-				// isOn is always true here, so a found LifeObj is always struck.
-				if(isOn)
-					HammerObjHit(lifeObj, HammerDoorPower, hammerNum);
+				HammerObjHit(lifeObj, HammerDoorPower, hammerNum);
 				return true;
 			}
 		}
@@ -995,7 +992,7 @@ public class UnitPlayer : UnitBase
 				}
 			}
 
-			Sound.Instance.Play((Sound.SOUNDMENU)(20 + GunNum[_weaponBtnNum]));
+			Sound.Instance.Play(Sound.SOUNDMENU.Gun_0 + GunNum[_weaponBtnNum]);
 			switch(GunNum[_weaponBtnNum])
 			{
 			case 0:
@@ -1188,7 +1185,7 @@ public class UnitPlayer : UnitBase
 						break;
 					case 4:	//화염 스프레터 넉백없는대신 화상
 						bFxShow = false;
-						uZombie.OnFireDamage((int)((float)power * 0.3f), 0.5f);
+						uZombie.OnFireDamage((int)(power * 0.3f), 0.5f);
 						break;
 					case 5: //tripple attack
 						bFxShow = false;
@@ -1603,9 +1600,7 @@ public class UnitPlayer : UnitBase
 	{
 		if(MainState != EnumList.UNITACTION.climb_ing && MainState != EnumList.UNITACTION.dangle) return;
 		
-		float tempEndY = _y - FrontRayList[2];
-		float tempStartY = _y;
-		OnClimbEnd(tempEndY, tempStartY, _timeSpeed, _moveX);
+		OnClimbEnd(_y - FrontRayList[2], _y, _timeSpeed, _moveX);
 	}
 
 	private EnumList.UNITACTION	Up_Check()
