@@ -109,10 +109,10 @@ public class UnitPlayer : UnitBase
 		// hit point.
 		if(MainState == EnumList.UNITACTION.death)
 		{
-			Vector2	temp = Tm.position;
+			Vector2	rayPos = Tm.position;
 
-			temp.y += 0.5f;
-			if(Physics.Raycast(temp, new Vector3(0f, -1f, 0f), out RayHit, 10f, Info.CollType_Bg))
+			rayPos.y += 0.5f;
+			if(Physics.Raycast(rayPos, new Vector3(0f, -1f, 0f), out RayHit, 10f, Info.CollType_Bg))
 			{
 				if(Tm.position.y > RayHit.point.y)
 					Tm.Translate(0f, -1f * Time.deltaTime, 0f);
@@ -320,7 +320,7 @@ public class UnitPlayer : UnitBase
 		co_Item = IE_ItemState(false, ItemTime);
 		MJ_StartCoroutine(co_Item);
 
-		float temp = Random.Range(ItemPower_Min, ItemPower_Max);	//effect power value
+		float power = Random.Range(ItemPower_Min, ItemPower_Max);	//effect power value
 
 		switch(ItemType)
 		{
@@ -328,11 +328,11 @@ public class UnitPlayer : UnitBase
 			break;
 		case EnumList.ITEMTYPE.Heal:
 			// Heal is a share of max HP; e.g. Hp 200 and power 0.25 heals 50.
-			Heal((int)(Hp * temp), true);
+			Heal((int)(Hp * power), true);
 			break;
 		case EnumList.ITEMTYPE.Bullet:
 			Vector3	iconStartPos = Manager.Instance.tm_PosList[0].position;
-			EventGunReloadValue = temp;
+			EventGunReloadValue = power;
 			Manager.Instance.ShowIconBullet(iconStartPos, 0, Event_GunReload_0);
 			Manager.Instance.ShowIconBullet(iconStartPos, 1, Event_GunReload_1);
 			break;
@@ -608,8 +608,8 @@ public class UnitPlayer : UnitBase
 
 	private bool HammerAction()
 	{
-		float temp = Dir == EnumList.DIR.Right ? -0.1f : 0.1f;
-		Vector3	barrelPos = Tm.position + new Vector3(temp, FrontRayList[4], 0f);
+		float offsetX = Dir == EnumList.DIR.Right ? -0.1f : 0.1f;
+		Vector3	barrelPos = Tm.position + new Vector3(offsetX, FrontRayList[4], 0f);
 		barrelPos.y = tm_AimPoint.position.y;
 
 		int hammerNum = 0;
@@ -652,8 +652,8 @@ public class UnitPlayer : UnitBase
 
 	public void	TriggerItemAction()
 	{
-		float temp = Dir == EnumList.DIR.Right ? -0.1f : 0.1f;
-		Vector3	barrelPos = Tm.position + new Vector3(temp, FrontRayList[4], 0f);
+		float offsetX = Dir == EnumList.DIR.Right ? -0.1f : 0.1f;
+		Vector3	barrelPos = Tm.position + new Vector3(offsetX, FrontRayList[4], 0f);
 		barrelPos.y = tm_AimPoint.position.y;
 
 		if(Physics.Raycast(barrelPos, new Vector3(0, 0, 1), out RayHit, 10f, Info.CollType_Bg))
@@ -826,10 +826,10 @@ public class UnitPlayer : UnitBase
 
 		// Defense is subtracted, then damage is floored at 5, so even huge Def still costs 5 HP
 		// per hit.
-		int temp = _damage - Def;
-		if(temp < 5)
-			temp = 5;
-		CurrentHp -= temp;
+		int damage = _damage - Def;
+		if(damage < 5)
+			damage = 5;
+		CurrentHp -= damage;
 
 		//math
 		if(CurrentHp <= 0)
@@ -1100,7 +1100,7 @@ public class UnitPlayer : UnitBase
 			if(MainState == EnumList.UNITACTION.death) return 0f;
 		}
 
-		float temp = MoveSpeed_Run;
+		float speed = MoveSpeed_Run;
 
 		SetDir(_dir);
 		EnumList.UNITACTION result = Front_Check(_dir);
@@ -1115,13 +1115,13 @@ public class UnitPlayer : UnitBase
 			}
 
 			MainStateChange(EnumList.UNITACTION.run, EnumList.ANIMATIONLIST.baseAni);
-			Move(_dir, temp);	
+			Move(_dir, speed);	
 		}
 		else if(result == EnumList.UNITACTION.push)
 		{
 			MainStateChange(EnumList.UNITACTION.push, EnumList.ANIMATIONLIST.baseAni);
-			temp = Push();
-			Move(_dir, temp);
+			speed = Push();
+			Move(_dir, speed);
 		}
 		else
 		{
@@ -1129,7 +1129,7 @@ public class UnitPlayer : UnitBase
 				MoveStop();
 			return 0f;
 		}
-		return temp;
+		return speed;
 	}
 
 	private void	TwoHit(bool _findEnemy, EnumList.DIR _dir, int _weaponBtnNum, int _gunNum)
@@ -1150,8 +1150,8 @@ public class UnitPlayer : UnitBase
 	{
 		int	ray		= Info.GetRaydirInt(_dir);
 		
-		Vector3	temp = Tm.position;
-		temp.y = tm_AimPoint.position.y;
+		Vector3	aimPos = Tm.position;
+		aimPos.y = tm_AimPoint.position.y;
 
 		float dist = Stat.GetGunDist(_gunNum, _dir);//default is(4.5f)
 		bool	bFxShow = true;
@@ -1239,7 +1239,7 @@ public class UnitPlayer : UnitBase
 		if(!_findEnemy) ray = Info.GetRaydirInt(Dir);
 		// The hit effect needs a collider within 2.5 units; farther hits still deal damage but
 		// show no spark.
-		if(Physics.Raycast(temp, new Vector3(ray, 0, 0), out RayHit, 2.5f))
+		if(Physics.Raycast(aimPos, new Vector3(ray, 0, 0), out RayHit, 2.5f))
 		{
 			//Direction fx setting
 			GameObject tempObj = PoolManager.Instance.Show_ObjectPool_Go(ShowFx_attack_w[_gunNum], RayHit.point);
@@ -1394,13 +1394,13 @@ public class UnitPlayer : UnitBase
 				}
 				else
 				{
-					float temp = 0f;
-					EnumList.UNITACTION result = ClimbUp_Check(out temp);
+					float climbY = 0f;
+					EnumList.UNITACTION result = ClimbUp_Check(out climbY);
 
 					if(result == EnumList.UNITACTION.climb_up)
-						OnClimbUp(temp);
+						OnClimbUp(climbY);
 					else if(result == EnumList.UNITACTION.climb_end)
-						OnClimbEnd(temp, 2f, 0.1f);
+						OnClimbEnd(climbY, 2f, 0.1f);
 				}
 			}
 		}
@@ -1453,14 +1453,14 @@ public class UnitPlayer : UnitBase
 			if(Dir == EnumList.DIR.Left)
 				x = -1;
 
-			float temp = ClimbUpHeight;
+			float rayHeight = ClimbUpHeight;
 			if(MainState == EnumList.UNITACTION.dangle)
-				temp += FrontRayList[3];
+				rayHeight += FrontRayList[3];
 
 			float ceilingPos = GetCeilingPos();
 
 			float rayPosX = Dir == EnumList.DIR.Left ? 0.3f : -0.3f;
-			Vector3 tempPos = Tm.position + new Vector3(rayPosX, temp + FrontRayList[2], 0f);
+			Vector3 tempPos = Tm.position + new Vector3(rayPosX, rayHeight + FrontRayList[2], 0f);
 			if(tempPos.y >= ceilingPos)
 			{
 				isStop = true;
@@ -1477,7 +1477,7 @@ public class UnitPlayer : UnitBase
 
 				_y = -1;
 
-				tempPos = Tm.position + new Vector3(rayPosX, temp + FrontRayList[3], 0f);
+				tempPos = Tm.position + new Vector3(rayPosX, rayHeight + FrontRayList[3], 0f);
 				if(tempPos.y >= ceilingPos)
 				{
 					tempPos.y = ceilingPos;
@@ -1497,7 +1497,7 @@ public class UnitPlayer : UnitBase
 			{
 				_y = GetClimbEndY(EnumList.AXISTYPE.World, tempPos.y);
 
-				tempPos = Tm.position + new Vector3(rayPosX, temp + FrontRayList[1], 0f);
+				tempPos = Tm.position + new Vector3(rayPosX, rayHeight + FrontRayList[1], 0f);
 				if(Physics.Raycast(tempPos, new Vector3(x, 0f, 0f), out RayHit, extent, Info.CollType_Bg))
 				{
 					return EnumList.UNITACTION.climb_up;
@@ -1934,11 +1934,11 @@ public class UnitPlayer : UnitBase
 	{
 		// Refill is a share of the magazine size, at least 1 bullet; e.g. 30 bullets at 0.1 gives
 		// 3, and 5 bullets at 0.1 gives 1.
-		int temp = (int)(BulletCount[0] * EventGunReloadValue);
-		if(temp < 1)
-			temp = 1;
+		int reloadCount = (int)(BulletCount[0] * EventGunReloadValue);
+		if(reloadCount < 1)
+			reloadCount = 1;
 
-		CurrentBulletCount[0] += temp;
+		CurrentBulletCount[0] += reloadCount;
 
 		// Refills never pass the full count set in SetGunStat.
 		if(CurrentBulletCount[0] > BulletCount[0])
@@ -1949,11 +1949,11 @@ public class UnitPlayer : UnitBase
 
 	private void	Event_GunReload_1()
 	{
-		int temp = (int)(BulletCount[1] * EventGunReloadValue);
-		if(temp < 1)
-			temp = 1;
+		int reloadCount = (int)(BulletCount[1] * EventGunReloadValue);
+		if(reloadCount < 1)
+			reloadCount = 1;
 
-		CurrentBulletCount[1] += temp;
+		CurrentBulletCount[1] += reloadCount;
 
 		if(CurrentBulletCount[1] > BulletCount[1])
 			CurrentBulletCount[1] = BulletCount[1];
