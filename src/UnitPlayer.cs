@@ -9,7 +9,7 @@ public class UnitPlayer : UnitBase
 
 	public ChrInfo	ChrBaseInfo;
 
-	//Ul
+	//UI
 	public ShowPlay		sc_ShowPlay;
 
 	public Transform	tm_AimPoint;
@@ -78,7 +78,7 @@ public class UnitPlayer : UnitBase
 	private float	AutoHealTime;	//자동 시전 제한 시간
 	private float	AutoGunReloadTime;	//자동 시전 제한 시간
 
-	protected int	SelectGunBtnNum;//Scene due multi gun
+	protected int	SelectGunBtnNum;//button of the gun last fired
 
 	private float	EventGunReloadValue;
 
@@ -776,7 +776,6 @@ public class UnitPlayer : UnitBase
 		{
 			_lifeObj.Damage(_power);
 
-			//math
 			Manager.Instance.OnCameraShake(EnumList.CAMERASHAKE.middle);
 
 			// Opening a door knocks back zombies within 1.5 units on both sides with one shared
@@ -831,21 +830,20 @@ public class UnitPlayer : UnitBase
 			damage = 5;
 		CurrentHp -= damage;
 
-		//math
 		if(CurrentHp <= 0)
 		{
 			Death();
 			return;
 		}
 
-		//Show damge
+		//Show damage
 		ShowDamageFx(_targetDir);
 
 		//Bg image
 		Manager.Instance.ShowDamageBg();
 
 		Manager.Instance.OnHpShake();	//hp bar
-		Manager.Instance.OnCameraShake(EnumList.CAMERASHAKE.middle);	//camer
+		Manager.Instance.OnCameraShake(EnumList.CAMERASHAKE.middle);	//camera
 		Manager.Instance.Hp_Update(CurrentHp);	//hp value
 	}
 
@@ -858,7 +856,7 @@ public class UnitPlayer : UnitBase
 		Manager.Instance.YouDie();
 		Manager.Instance.Hp_Update(CurrentHp);	//hp value
 		Manager.Instance.OnHpShake();	//hp bar
-		Manager.Instance.OnCameraShake(EnumList.CAMERASHAKE.middle);	//camer
+		Manager.Instance.OnCameraShake(EnumList.CAMERASHAKE.middle);	//camera
 
 		base.Death();
 	}
@@ -889,7 +887,6 @@ public class UnitPlayer : UnitBase
 		float[] dist = new float[]{-10f, 10f};
 		int[] num = new int[]{-1, 1};
 
-		//math
 		for(int i=0; i<2; i++)
 		{
 			for(int j=0; j<FrontRayList.Length; j++)
@@ -1517,22 +1514,22 @@ public class UnitPlayer : UnitBase
 	{
 		EnumList.UNITACTION result = EnumList.UNITACTION.none;
 
-		//un train check
+		//only the bottom ray: step up onto the ledge
 		if(_check[0] && _checkCount == 1)
 		{
 			result = EnumList.UNITACTION.climb_end;
 		}
-		//met train check
+		//the bottom two rays: step up onto the ledge
 		else if(_check[0] && _check[1] && _checkCount == 2)
 		{
 			result = EnumList.UNITACTION.climb_end;
 		}
-		//ready check
+		//the bottom three rays or more: climb the wall
 		else if(_check[0] && _check[1] && _check[2] && _checkCount >= 3)
 		{
 			result = EnumList.UNITACTION.climb_ing;
 		}
-		//hang check
+		//otherwise hang from the wall
 		else
 		{
 			result = EnumList.UNITACTION.dangle;
