@@ -565,7 +565,7 @@ public class UnitPlayer : UnitBase
 			_unit.OnFireDamage(_power, 0.5f);
 			break;
 		case EnumList.HAMMERTYPE.Light:
-			_unit.OnLightingDamage(_power, 0.4f, 1f);
+			_unit.OnLightningDamage(_power, 0.4f, 1f);
 			break;
 		case EnumList.HAMMERTYPE.Bullet:
 			HammerBulletAmount++;

@@ -79,13 +79,13 @@ public class UnitZombie : UnitBase
 		Damage(Tm.position.x, _power, 0f);
 	}
 
-	public void OnLightingDamage(int _power, float _delay, float _dist)
+	public void OnLightningDamage(int _power, float _delay, float _dist)
 	{
-		MJ_StartCoroutine(IE_LightingDamage(_power, _delay, _dist));
+		MJ_StartCoroutine(IE_LightningDamage(_power, _delay, _dist));
 	}
 
 	//같은 층의 _dist 안에 있는 다른 좀비에게 번개가 옮겨간다
-	protected IEnumerator IE_LightingDamage(int _power, float _delay, float _dist)
+	protected IEnumerator IE_LightningDamage(int _power, float _delay, float _dist)
 	{
 		yield return new WaitForSeconds(_delay);
 
